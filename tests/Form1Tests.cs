@@ -22,6 +22,7 @@ namespace webCatachTest
 			listener.Start();
 			var port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
+			Directory.CreateDirectory(Data);
 			var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cwb-service.exe");
 			process = Process.Start(new ProcessStartInfo("mono", exe + " " + port + " " + Data) { UseShellExecute = false, RedirectStandardOutput = true });
 			process.StandardOutput.ReadLine();
@@ -32,6 +33,7 @@ namespace webCatachTest
 		public void Dispose()
 		{
 			process.Kill();
+			Directory.Delete(Data, true);
 		}
 	}
 
@@ -54,6 +56,7 @@ namespace webCatachTest
 		{
 			form.Close();
 			Directory.SetCurrentDirectory(start);
+			Directory.Delete(folder, true);
 		}
 
 		Control Find(string name)
