@@ -153,7 +153,14 @@ namespace webCatachTest
 			catch (Exception ex99)
 			{
 				ProjectData.SetProjectError(ex99);
-				Interaction.MsgBox("請選擇時間", MsgBoxStyle.OkOnly, "Error");
+				try
+				{
+					sw?.Close();
+				}
+				catch (IOException)
+				{
+				}
+				Interaction.MsgBox(cbYear.SelectedItem == null || cbMonth.SelectedItem == null ? "請選擇時間" : ex99.Message, MsgBoxStyle.OkOnly, "Error");
 				ProjectData.ClearProjectError();
 			}
 		}
