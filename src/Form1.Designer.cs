@@ -64,13 +64,11 @@ namespace webCatachTest
 				int[] DayInMonth;
 				if (Conversions.ToDouble(Year) % 4d == 0d)
 				{
-					var argDayInMonth = new int[] {31,29,31,30,31,30,31,31,30,31,30,31};
-					DayInMonth = argDayInMonth;
+					DayInMonth = new int[] {31,29,31,30,31,30,31,31,30,31,30,31};
 				}
 				else
 				{
-					var argDayInMonth1 = new int[] {31,28,31,30,31,30,31,31,30,31,30,31};
-					DayInMonth = argDayInMonth1;
+					DayInMonth = new int[] {31,28,31,30,31,30,31,31,30,31,30,31};
 				}
 				ProgressBar1.Maximum = 0;
 				ProgressBar1.Maximum = DayInMonth[(int)Math.Round(Conversion.Val(Month) - 1.0)];
@@ -84,20 +82,15 @@ namespace webCatachTest
 						LoadData(url + Year + "-" + Month + "-" + Conversions.ToString(i));
 						dataSec = new string[24, 2];
 						var tags = web.Document.GetElementsByTagName("td");
-						HtmlElement tag;
 						var others = new ArrayList();
-						others.Clear();
 						string data;
 						
-						foreach (HtmlElement currentTag in tags)
+						foreach (HtmlElement tag in tags)
 						{
-							tag = currentTag;
 							data = tag.InnerHtml;
                             if (Strings.InStr(1, data, "&nbsp;") != 0)
                             {
-                                string dataa;
-                                dataa = Strings.Replace(data, "X", "0");
-                                others.Add(Strings.Replace(dataa, "&nbsp;", ""));
+                                others.Add(Strings.Replace(Strings.Replace(data, "X", "0"), "&nbsp;", ""));
                             }
                             else if (Strings.InStr(1, data, "觀測時間") != 0)
                                 others.Add(data);
@@ -125,12 +118,9 @@ namespace webCatachTest
 					ProgressBar1.Value = ProgressBar1.Value + 1;
 					i++;
 				}
-				var Sec = new string[24, 2];
-				int i2 = cm;
-				int n2 = i2;
-				for (int l = 1; l <= n2; l++)
+				for (int l = 1; l <= cm; l++)
 				{
-					Sec = (string[,])SaveData[l - 1];
+					var Sec = (string[,])SaveData[l - 1];
 					int p = 0;
 					do
 					{
