@@ -31,9 +31,9 @@ namespace webCatachTest
 			Loading(web);
 		}
 
-		public void Loading(WebBrowser index)
+		public void Loading(WebBrowser browser)
 		{
-			while (index.ReadyState != WebBrowserReadyState.Complete)
+			while (browser.ReadyState != WebBrowserReadyState.Complete)
 				Application.DoEvents();
 		}
 		
@@ -58,7 +58,7 @@ namespace webCatachTest
 				sw = new StreamWriter(Year + "-" + Month + ".txt", false);
 				int cm = 0;
 				int ce = 0;
-				string TrainStation = null;
+				string Report = null;
 				SaveData.Clear();
 
 				int[] DayInMonth;
@@ -108,10 +108,10 @@ namespace webCatachTest
 						cm++;
 
 					}
-					catch (Exception e0)
+					catch (Exception ex)
 					{
-						ProjectData.SetProjectError(e0);
-						TrainStation = TrainStation + Year + "-" + Month + "-" + Conversions.ToString(i) +" 沒有資料\r\n";
+						ProjectData.SetProjectError(ex);
+						Report = Report + Year + "-" + Month + "-" + Conversions.ToString(i) +" 沒有資料\r\n";
 						ce++;
 						ProjectData.ClearProjectError();
 					}
@@ -132,7 +132,7 @@ namespace webCatachTest
 				if (ce != 0)
 				{
 					var sw1 = new StreamWriter(Year + "-" + Month + "-Report.txt", false);
-					sw1.WriteLine(TrainStation);
+					sw1.WriteLine(Report);
 					sw1.Flush();
 					sw1.Close();
 				}
@@ -140,9 +140,9 @@ namespace webCatachTest
 				sw.Close();
 				Interaction.MsgBox("Loading Complete!");
 			}
-			catch (Exception ex99)
+			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(ex99);
+				ProjectData.SetProjectError(ex);
 				try
 				{
 					sw?.Close();
@@ -150,7 +150,7 @@ namespace webCatachTest
 				catch (IOException)
 				{
 				}
-				Interaction.MsgBox(cbYear.SelectedItem == null || cbMonth.SelectedItem == null ? "請選擇時間" : ex99.Message, MsgBoxStyle.OkOnly, "Error");
+				Interaction.MsgBox(cbYear.SelectedItem == null || cbMonth.SelectedItem == null ? "請選擇時間" : ex.Message, MsgBoxStyle.OkOnly, "Error");
 				ProjectData.ClearProjectError();
 			}
 		}
